@@ -1,0 +1,10 @@
+namespace  DirectShowLibrary
+{
+	/// <summary>
+	/// Current state of a player.
+	/// </summary>
+	public enum PlayState
+	{
+		Playing, Stopped, Paused
+	}
+}
