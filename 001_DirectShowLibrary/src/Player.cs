@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MediaPlayerLibrary;
 using QuartzTypeLib;
 using System.Drawing;
 using System.Collections;
@@ -108,7 +107,8 @@ namespace DirectShowLibrary
             m_objMediaEventEx.SetNotifyWindow((int)oNotifyWindows, WM_GRAPHNOTIFY, 0);
             m_objMediaPosition = (IMediaPosition)t;
             m_objMediaControl = (IMediaControl)t;
-            ePlayState = MediaPlayerLibrary.PlayState.Stopped;
+            fps = TimeLine.fps;
+            ePlayState = PlayState.Stopped;
         }
 
 
@@ -123,10 +123,9 @@ namespace DirectShowLibrary
             this.oNotifyWindows = oNotifyWindows;
             this.oTimeLine = oTimeLine;
             // The frame rate is read from the static TimeLine.fps when the player is built, so
-            // later changes to it are not seen. The file constructor never sets fps, so frame
-            // seeks and scene jumps do nothing there.
+            // later changes to it are not seen.
             fps = TimeLine.fps;
-            ePlayState = MediaPlayerLibrary.PlayState.Stopped;
+            ePlayState = PlayState.Stopped;
         }
 
         public void play()
@@ -134,7 +133,7 @@ namespace DirectShowLibrary
           
             // A timeline is rendered into a fresh graph only from Stopped. Paused resumes the
             // graph that already exists. A file player builds its graph once, in the constructor.
-            if (!player && ePlayState == MediaPlayerLibrary.PlayState.Stopped)
+            if (!player && ePlayState == PlayState.Stopped)
             {
                 // The old interfaces must be released before render() builds a new graph; clearAll
                 // also detaches notifications and the video window from the host.
@@ -412,7 +411,7 @@ namespace DirectShowLibrary
                     {
                         m_objMediaControl.Stop();
                         m_objMediaPosition.CurrentPosition = 0;
-                        ePlayState = MediaPlayerLibrary.PlayState.Stopped;
+                        ePlayState = PlayState.Stopped;
                         stopped = true;
                     }
                 }

@@ -858,12 +858,11 @@ namespace DirectShowLibrary
 					}
 
 					((IAMTimelineComp)trackgroup).VTrackGetCount(ref cTracks);
-					// The track at index 0 is fetched every time, so it is emptied up to minaudio
-					// times.
+					// Tracks below the minimum index are emptied.
 					for(int j=0; j < minaudio && j < cTracks; j++)
 					{
 						IAMTimelineObj track;
-						((IAMTimelineComp)trackgroup).GetVTrack(out track, 0);
+						((IAMTimelineComp)trackgroup).GetVTrack(out track, j);
 						track.RemoveAll();
 					}
 				}
@@ -882,7 +881,7 @@ namespace DirectShowLibrary
 					for(int j=0; j < minImage && j < cTracks; j++)
 					{
 						IAMTimelineObj track;
-						((IAMTimelineComp)trackgroup).GetVTrack(out track, 0);
+						((IAMTimelineComp)trackgroup).GetVTrack(out track, j);
 						track.RemoveAll();
 					}
 				}
