@@ -14,7 +14,7 @@ namespace Screenplay_new
     public class AudioComponent
     {
         public int choose;
-        public ArrayList alldlg; //Dialog
+        public ArrayList alldlg = new ArrayList(); //Dialog
         String project;
         public String projectname;
         public int aktsc;
@@ -62,7 +62,6 @@ namespace Screenplay_new
         /// </summary>
         public void TextToSpeech(bool modus, String project1, String projectpath, int aktsc1, int versnr)
         {
-            alldlg = new ArrayList();
             voc = new SpeechLib.SpVoiceClass();
             voicelist = new ArrayList();
 
@@ -75,8 +74,7 @@ namespace Screenplay_new
 
             project = project1;
             projectname = projectpath;
-            // alldlg was just replaced by an empty list, so this loop does not run and aktsc keeps
-            // its previous value in this branch.
+            // The caller's lines in alldlg are spoken one by one.
             if (!modus) // einzeln
             {
                 foreach (Dialog dlg1 in alldlg)
