@@ -916,6 +916,8 @@ namespace Screenplay_new{
 		/// Clean up any resources being used.
 		/// </summary>
 		protected override void Dispose( bool disposing ){
+			// The finalizer (disposing false) cannot show a dialog, so it does not ask.
+			if (!disposing){base.Dispose(disposing);return;}
 			// Closing asks the user first, and the components and the base form are disposed only
 			// when the dialog returns OK; on any other answer this override does nothing.
 			DataLoosing.AskClose dl = new Screenplay_new.DataLoosing.AskClose();

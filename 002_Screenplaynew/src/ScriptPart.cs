@@ -208,7 +208,7 @@ namespace Screenplay_new{
 		#endregion
 		#region Events
 		private void tabControl1_SelectedIndexChanged(object sender, System.EventArgs e){
-			sceneBox.SelectedIndex = tabControl1.SelectedIndex;
+			setDropDown();
 			if (SceneSelected1 != null){SceneSelected1();}
 		}
 		private void sceneBox_SelectionChangeCommitted(object sender, System.EventArgs e){

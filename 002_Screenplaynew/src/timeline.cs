@@ -181,7 +181,7 @@ namespace Screenplay_new.Timeline{
 		#endregion
 		#region Events
 		private void tabControl1_SelectedIndexChanged(object sender, System.EventArgs e){
-			sceneBox.SelectedIndex = tabControl1.SelectedIndex;
+			setDropDown();
 			if (SceneSelected != null){SceneSelected();}
 		}
 		private void sceneBox_SelectionChangeCommitted(object sender, System.EventArgs e){
