@@ -117,7 +117,7 @@ namespace Screenplay_new.MediaPlayer{
 		private void forwardButton_Click(object sender, System.EventArgs e){
 			if (player != null){player.forward();showPosition();}
 		}
-		private void volumeBar_Scroll(object sender, System.EventArgs e){
+		private void volumeBar_ValueChanged(object sender, System.EventArgs e){
 			if (player != null){player.setVolume(volumeBar.Value);}
 		}
 		private void muteBox_CheckedChanged(object sender, System.EventArgs e){
@@ -171,7 +171,7 @@ namespace Screenplay_new.MediaPlayer{
 			this.volumeBar.Maximum = 0;
 			this.volumeBar.TickFrequency = 1000;
 			this.volumeBar.Width = 110;
-			this.volumeBar.Scroll += new System.EventHandler(this.volumeBar_Scroll);
+			this.volumeBar.ValueChanged += new System.EventHandler(this.volumeBar_ValueChanged);
 			this.muteBox.Text = "Mute";
 			this.muteBox.Width = 55;
 			this.muteBox.CheckedChanged += new System.EventHandler(this.muteBox_CheckedChanged);
