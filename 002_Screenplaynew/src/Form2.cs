@@ -150,7 +150,7 @@ namespace Screenplay_new.MediaPlayer{
 			// panel1
 			// 
 			this.panel1.Dock = System.Windows.Forms.DockStyle.Bottom;
-			this.panel1.Height = 50;
+			this.panel1.Height = 80;
 			this.panel1.Controls.AddRange(new System.Windows.Forms.Control[]{this.playButton, this.pauseButton, this.stopButton, this.backButton, this.forwardButton, this.volumeBar, this.muteBox, this.positionLabel});
 			this.playButton.Text = "Play";
 			this.playButton.Width = 50;

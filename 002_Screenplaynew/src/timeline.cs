@@ -249,7 +249,7 @@ namespace Screenplay_new.Timeline{
 			// panel1
 			// 
 			this.panel1.Dock = System.Windows.Forms.DockStyle.Top;
-			this.panel1.Height = 32;
+			this.panel1.Height = 62;
 			this.panel1.Controls.AddRange(new System.Windows.Forms.Control[]{this.sceneBox, this.nameBox, this.renameButton, this.trackBox, this.addButton, this.removeButton, this.playButton, this.stopButton});
 			this.sceneBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.sceneBox.Width = 130;
