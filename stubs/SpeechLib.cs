@@ -11,7 +11,7 @@ namespace SpeechLib
 {
 	public enum SpeechVoiceSpeakFlags { SVSFDefault = 0, SVSFlagsAsync = 1 }
 
-	public enum SpeechStreamFileMode { SSFMOpenForRead = 0, SSFMOpenReadWrite = 1, SSFMCreate = 2, SSFMCreateForWrite = 3 }
+	public enum SpeechStreamFileMode { SSFMCreateForWrite = 3 }
 
 	public interface ISpeechObjectToken
 	{
@@ -20,7 +20,6 @@ namespace SpeechLib
 
 	public interface ISpeechObjectTokens : IEnumerable
 	{
-		int Count { get; }
 		ISpeechObjectToken Item(int Index);
 	}
 
@@ -54,7 +53,6 @@ namespace SpeechLib
 	{
 		internal List<SpObjectToken> tokens;
 
-		public int Count { get { return tokens.Count; } }
 		public ISpeechObjectToken Item(int Index) { return tokens[Index]; }
 		public IEnumerator GetEnumerator() { return tokens.GetEnumerator(); }
 	}
@@ -66,8 +64,7 @@ namespace SpeechLib
 		public void Open(string FileName, SpeechStreamFileMode FileMode, bool DoEvents)
 		{
 			fileName = FileName.Replace('\\', '/');
-			if (FileMode == SpeechStreamFileMode.SSFMCreateForWrite || FileMode == SpeechStreamFileMode.SSFMCreate)
-				System.IO.File.Create(fileName).Dispose();
+			System.IO.File.Create(fileName).Dispose();
 		}
 		public void Close() { }
 	}
