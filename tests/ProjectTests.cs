@@ -81,7 +81,8 @@ public class ProjectTests
 		Assert.Equal("3", doc.DocumentElement.GetAttribute("currentversion"));
 		Assert.Equal("1", doc.DocumentElement.GetAttribute("scenemaximum"));
 		Assert.Equal(3, doc.SelectNodes("/project/version[@time!='']").Count);
-		Assert.Equal(2, new XmlDocument().With(d => d.Load("Film/xml/scenes/scene1.xml")).SelectNodes("/scenes/scene").Count);
+		doc.Load("Film/xml/scenes/scene1.xml");
+		Assert.Equal(2, doc.SelectNodes("/scenes/scene").Count);
 		Assert.True(File.Exists("Film/xml/timeline/tlscene1.xml") && File.Exists("Film/xml/library.xml") && File.Exists("Film/audio/audio1.xml"));
 	}
 
@@ -129,9 +130,4 @@ public class ProjectTests
 		mf.Close();
 		Assert.True(mf.IsDisposed);
 	}
-}
-
-static class XmlExtensions
-{
-	public static XmlDocument With(this XmlDocument doc, Action<XmlDocument> act) { act(doc); return doc; }
 }
