@@ -9,7 +9,7 @@ using Xunit;
 
 public class LibraryTests
 {
-	static readonly string a2 = Wav.Make("a2.wav", 2), a4 = Wav.Make("a4.wav", 4), a3 = Wav.Make("a3.wav", 3);
+	static readonly string a2 = Wav.Make("a2.wav", 2), a4 = Wav.Make("a4.wav", 4), a3 = Wav.Make("a3.wav", 3), a1 = Wav.Make("a1.wav", 1);
 	static readonly string img = Path.GetFullPath("picture.png");
 
 	static LibraryTests() { File.WriteAllText(img, "not a sound"); }
@@ -126,6 +126,16 @@ public class LibraryTests
 		tl.clearAll();
 		Assert.Empty(tl.getAllMediaObjects());
 		Assert.Equal(0, tl.getTimeLineDuration());
+
+		// 29 and 57 frames are seconds that double cannot hold exactly: they read back whole.
+		Add(tl, a1, 0, 29);
+		Add(tl, a1, 0, 57);
+		Assert.Equal("Audio0:29+0/25 Audio0:57+0/25", Clips(tl));
+		Assert.Equal(25, tl.getMediaObject(KindOfMedia.Audio, 0, 29).frameCount);
+		Assert.Equal(57, tl.getMediaObject(KindOfMedia.Audio, 0, 30).startFrame);
+		Assert.Equal(82, tl.getTimeLineDuration());
+		tl.clearAll();
+		Assert.Empty(tl.getAllMediaObjects());
 	}
 
 	[Fact]
@@ -231,7 +241,8 @@ public class LibraryTests
 		p.seek(60L);
 		p.backward();
 		Assert.Equal(2.0, p.getCurrentPosition());
-		p.seek(10L);
+		p.seek(29L);
+		Assert.Equal(29, p.getActualFrame());
 		p.forward();
 		Assert.Equal(51, p.getActualFrame());
 		p.forward();

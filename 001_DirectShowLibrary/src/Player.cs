@@ -347,8 +347,9 @@ namespace DirectShowLibrary
                 return -1;
             }
             double pos = m_objMediaPosition.CurrentPosition;
-            // Floor gives the frame now being shown: 1.99 s at 25 fps is frame 49.
-            long actual = (long)Math.Floor(pos * fps);
+            // Floor gives the frame now being shown: 1.99 s at 25 fps is frame 49. The product is
+            // rounded first so that 1.16 s is frame 29, not 28.999...
+            long actual = (long)Math.Floor(Math.Round(pos * fps, 6));
             return actual;
         }
 

@@ -47,11 +47,11 @@ namespace DirectShowLibrary
 
 		public void clearAll()
 		{
-			// getAllMediaObjects returns a snapshot list, so removing clips while iterating it
-			// does not disturb the loop.
+			// getAllMediaObjects returns a snapshot list, and removing without closing the gap
+			// moves no other clip, so the list stays true while it is walked.
 			foreach(MediaObject oMediaObject in this.getAllMediaObjects())
 			{
-				this.removeObject(oMediaObject, true);
+				this.removeObject(oMediaObject, false);
 			}
 		}
 
@@ -231,11 +231,12 @@ namespace DirectShowLibrary
 		}
 
 		/// <summary>
-		/// Truncates toward zero, e.g. 1.999 s at 25 fps gives frame 49, not 50.
+		/// Rounds off the floating-point error, then truncates toward zero: 1.16 s at 25 fps gives
+		/// frame 29 (not 28.999...), 1.999 s gives frame 49, not 50.
 		/// </summary>
 		private long TimeToFrame(double time)
 		{
-			return (long)(time * TimeLine.fps);
+			return (long)Math.Round(time * TimeLine.fps, 6);
 		}
 
 		/// <summary>
@@ -691,7 +692,7 @@ namespace DirectShowLibrary
 			this.oAMTimelineClass.GetDuration2(ref duration );
 
 			// Seconds to frames, truncated: 10.5 s at 25 fps gives 262.
-			return (long)(duration*TimeLine.fps);
+			return this.TimeToFrame(duration);
 		}
 
 		/// <summary>
