@@ -1,9 +1,12 @@
 using System;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Screenplay_new;
+using Screenplay_new.Druckfenster;
 using Xunit;
 
 public class LibraryWindowTests
@@ -56,6 +59,20 @@ public class LibraryWindowTests
 		{
 			Ui.Click(windows[1], "printButton");
 			Assert.Equal(new[] { "No printer is installed on this machine." }, Ui.Messages.ToArray());
+		}
+
+		// Printed onto a Letter page backed by a bitmap, in points as Mono's printer pages are: text shows,
+		// and the title page's blank lines take room.
+		typeof(Druck).GetField("lines", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(windows[1], text.Split('\n'));
+		using (Bitmap sheet = new Bitmap(850, 1100))
+		using (Graphics g = Graphics.FromImage(sheet))
+		{
+			g.Clear(Color.White);
+			g.PageUnit = GraphicsUnit.Point;
+			PrintPageEventArgs page = new PrintPageEventArgs(g, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null);
+			typeof(Druck).GetMethod("document_PrintPage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(windows[1], new object[] { null, page });
+			Assert.True(page.HasMorePages);
+			Assert.Contains(Enumerable.Range(0, 850 * 1100), i => sheet.GetPixel(i % 850, i / 850).R < 128);
 		}
 	}
 }

@@ -56,9 +56,11 @@ namespace Screenplay_new.Druckfenster{
 		private void document_PrintPage(object sender, PrintPageEventArgs e){
 			float y = e.MarginBounds.Top;
 			while (printed<lines.Length){
-				SizeF size = e.Graphics.MeasureString(lines[printed], page.Font, e.MarginBounds.Width);
+				// An empty line is measured as a space, so that it takes a line's room.
+				SizeF size = e.Graphics.MeasureString(lines[printed]==""?" ":lines[printed], page.Font, e.MarginBounds.Width);
 				if (y+size.Height>e.MarginBounds.Bottom && y>e.MarginBounds.Top){break;}
-				e.Graphics.DrawString(lines[printed], page.Font, Brushes.Black, new RectangleF(e.MarginBounds.Left, y, e.MarginBounds.Width, size.Height));
+				// Height 0 sets no limit: a rectangle just as high as measured clips the text away in Mono's printing.
+				e.Graphics.DrawString(lines[printed], page.Font, Brushes.Black, new RectangleF(e.MarginBounds.Left, y, e.MarginBounds.Width, 0));
 				y += size.Height;
 				printed++;
 			}
