@@ -73,6 +73,11 @@ public class PlayerTests
 		Assert.Equal(-10000, Ui.Field<QuartzTypeLib.IBasicAudio>(Player(mf), "m_objBasicAudio").Volume);
 		Ui.Field<CheckBox>(mf.mp, "muteBox").Checked = false;
 		Assert.Equal(-2000, Ui.Field<QuartzTypeLib.IBasicAudio>(Player(mf), "m_objBasicAudio").Volume);
+		Ui.Field<CheckBox>(mf.mp, "muteBox").Checked = true;
+		Ui.Click(mf.mp, "stopButton");
+		Ui.Click(mf.mp, "playButton");
+		Assert.Equal(-10000, Ui.Field<QuartzTypeLib.IBasicAudio>(Player(mf), "m_objBasicAudio").Volume);
+		Assert.Equal(-2000, Player(mf).getVolume());
 	}
 
 	[Fact]

@@ -143,10 +143,11 @@ namespace DirectShowLibrary
                 m_objBasicAudio = oGraphBuilder as IBasicAudio;
                 if (m_objBasicAudio != null)
                 {
-                    volume = m_objBasicAudio.Volume;
+                    // The new graph gets the stored volume, or silence while muted.
+                    m_objBasicAudio.Volume = muted ? -10000 : volume;
                 }
                 // A graph with no video renderer fails these calls. The player then runs without a
-                // video window, and setRectangle does nothing.
+                // video window, and setRectangle only keeps the rectangle.
                 try
                 {
                     m_objVideoWindow = oGraphBuilder as IVideoWindow;
@@ -387,6 +388,8 @@ namespace DirectShowLibrary
 
         public void setRectangle (Rectangle oRectangle)
         {
+            // Kept for the video window of a graph that play() builds later.
+            this.oPlayingUserControlClientRectangle = oRectangle;
 
             if (m_objVideoWindow != null)
             {

@@ -850,8 +850,9 @@ namespace DirectShowLibrary
 				{
 					int cTracks = 0;
 					((IAMTimelineComp)trackgroup).VTrackGetCount(ref cTracks);
-					// Tracks above the maximum index are emptied.
-					for(int j=maxaudio+1; j < cTracks; j++)
+					// Tracks above the maximum index are emptied, from the last one down, so that a
+					// track that RemoveAll takes out of the group moves none still to be reached.
+					for(int j=cTracks-1; j > maxaudio; j--)
 					{
 						IAMTimelineObj track;
 						((IAMTimelineComp)trackgroup).GetVTrack(out track, j);
@@ -859,8 +860,8 @@ namespace DirectShowLibrary
 					}
 
 					((IAMTimelineComp)trackgroup).VTrackGetCount(ref cTracks);
-					// Tracks below the minimum index are emptied.
-					for(int j=0; j < minaudio && j < cTracks; j++)
+					// Tracks below the minimum index are emptied, also from the last one down.
+					for(int j=Math.Min(minaudio, cTracks)-1; j >= 0; j--)
 					{
 						IAMTimelineObj track;
 						((IAMTimelineComp)trackgroup).GetVTrack(out track, j);
@@ -871,7 +872,7 @@ namespace DirectShowLibrary
 				{
 					int cTracks = 0;
 					((IAMTimelineComp)trackgroup).VTrackGetCount(ref cTracks);
-					for(int j=maxImage+1; j < cTracks; j++)
+					for(int j=cTracks-1; j > maxImage; j--)
 					{
 						IAMTimelineObj track;
 						((IAMTimelineComp)trackgroup).GetVTrack(out track, j);
@@ -879,7 +880,7 @@ namespace DirectShowLibrary
 					}
 
 					((IAMTimelineComp)trackgroup).VTrackGetCount(ref cTracks);
-					for(int j=0; j < minImage && j < cTracks; j++)
+					for(int j=Math.Min(minImage, cTracks)-1; j >= 0; j--)
 					{
 						IAMTimelineObj track;
 						((IAMTimelineComp)trackgroup).GetVTrack(out track, j);
