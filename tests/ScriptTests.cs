@@ -70,6 +70,10 @@ public class ScriptTests
 	{
 		mainframe mf = Ui.Project("Film", 1);
 		Ui.Write(mf.MyScriptPart, new[] { "ANN", "", "Good morning." }, new[] { "BOB", "", "Good morning to you, Ann." });
+		Directory.Delete("Film/audio/voice");
+		Ui.Click(mf.MyScriptPart, "audioButton");
+		Assert.DoesNotContain("<audio", File.ReadAllText("Film/audio/audio1.xml"));
+		Directory.CreateDirectory("Film/audio/voice");
 		Ui.Click(mf.MyScriptPart, "audioButton");
 		XmlDocument doc = new XmlDocument();
 		doc.Load("Film/audio/audio1.xml");

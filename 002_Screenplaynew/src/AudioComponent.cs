@@ -109,8 +109,8 @@ namespace Screenplay_new
 
         /// <summary>
         /// Writes one wave file per line and lays the lines end to end on a single timeline.
-        /// Example: lengths 1200 and 800 give 0-1200 and 1200-2000. Any failure stops the loop, so
-        /// later lines keep default values.
+        /// Example: lengths 1200 and 800 give 0-1200 and 1200-2000. Any failure stops the loop and
+        /// is passed on after the message, so the audio list is not written with default values.
         /// </summary>
         private void StoreWaves(int scnr)
         {
@@ -160,6 +160,7 @@ namespace Screenplay_new
             catch (Exception e)
             {
                 MessageBox.Show("Something's gone wrong here.\n" + e.ToString());
+                throw;
             }
         }
 
@@ -177,8 +178,10 @@ namespace Screenplay_new
 
                 if (GetShortPathName(filename, shortPath, shortPath.Length) > 0)
                 {
-                    // The MCI reply goes into the shared buffer field; the file is queried without
-                    // being opened under an alias.
+                    // The MCI reply goes into the shared buffer field, emptied first so that a failed
+                    // query leaves no earlier reply; the file is queried without being opened under
+                    // an alias.
+                    buffer.Length = 0;
                     mciSendString("status \"" + shortPath.ToString() + "\" length", buffer, 256, IntPtr.Zero);
                     return buffer.ToString();
                 }

@@ -62,6 +62,8 @@ namespace Screenplay_new
 				Console.WriteLine(buffer.ToString());
 				Console.WriteLine(test.ToString());
 				test = mciSendString(string.Format("play {0} from 0", _Alias), buffer, 0, IntPtr.Zero);
+				// A device that opened but does not play is closed again, so the alias is free.
+				if (test != 0){mciSendString(string.Format("close {0}", _Alias), buffer, 0, IntPtr.Zero);}
 			}
 
 			ret = (test == 0);

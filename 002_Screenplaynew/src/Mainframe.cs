@@ -389,13 +389,14 @@ namespace Screenplay_new{
 				dlg.InitialDirectory = myConf.getSavepath();
 				dlg.Filter = "xml files (*.xml)|*.xml";
 				if (dlg.ShowDialog()==System.Windows.Forms.DialogResult.OK){
+					Screenplay_new.StatusWindow.StatusWindow sw = null;
 					try{
 						// A file is accepted only when checkProject returns 1 and its name does
 						// not contain language.xml, so the menu text file in the same folder can
 						// never be opened as a project.
 						if ((MyProject.checkProject(dlg.FileName)==1)&& !(dlg.FileName.Contains("language.xml"))){
 							int w = Screen.PrimaryScreen.Bounds.Width/2,h=Screen.PrimaryScreen.Bounds.Height/2;
-							Screenplay_new.StatusWindow.StatusWindow sw = new Screenplay_new.StatusWindow.StatusWindow();
+							sw = new Screenplay_new.StatusWindow.StatusWindow();
 							sw.Location = new Point( w ,h );
 							sw.MdiParent =this;
 							sw.SetMessage("Loading...");
@@ -494,8 +495,8 @@ namespace Screenplay_new{
 							libraryToolStripMenuItem.Checked = true;
 							mediaplayerToolStripMenuItem.Checked = false;
 							timelineToolStripMenuItem.Checked = true;
-							// The status window is disposed only on success; an exception leaves
-							// it for the catch path.
+							// The status window is disposed here on success, and by the catch
+							// below on an exception.
 							sw.Dispose();
 					}
 						else{
@@ -503,6 +504,7 @@ namespace Screenplay_new{
 						}
 					}
 						catch(Exception ve){
+							if (sw != null){sw.Dispose();}
 							MessageBox.Show("Error loading file"+ve.ToString());
 						}
 							
@@ -574,8 +576,10 @@ namespace Screenplay_new{
 					MyMediaLibrary.setPath(myConf.getSavepath()+"\\"+MyProject.getProcettitle());
 					mp.setPath(myConf.getSavepath()+"\\"+MyProject.getProcettitle());
 					mp.setScene(MyScriptPart.getScenemax());
-					// Saving after the path change writes all content into the new project folder.
+					// Saving after the path change writes all content into the new project folder,
+					// and the title page is written there as for a new project.
 					saveAll();
+					createDeckplatt();
 					// Details are reloaded so they show the copy rather than the old project.
 					MyDetailPart.loadProject();
 				}
@@ -686,6 +690,7 @@ namespace Screenplay_new{
 			// Needs the folder savepath\title\xml to exist; the printing code later reads this
 			// file back.
 			rtb.SaveFile(myConf.getSavepath()+"\\"+MyProject.getProcettitle()+"\\xml\\first.rtf");
+			rtb.Dispose();
 		}
 		/// <summary>
 		/// Opening the firstview
