@@ -44,7 +44,6 @@ namespace Screenplay_new
 		/// </summary>
 		public bool Play(string pFileName)
 		{
-			bool ret = false;
 			StringBuilder shortPath = new StringBuilder(new string(' ', 256));
 			GetShortPathName(pFileName, shortPath, shortPath.Capacity);
 
@@ -54,8 +53,6 @@ namespace Screenplay_new
 			
 			if (retInt == 0)
 			{
-				shortPath = new StringBuilder(new string(' ', 256));
-
 				// This status query asks about a fixed file name, not the opened file; only its
 				// output goes to the console.
 				test = mciSendString("status \"test.wav\" length", buffer, 256, IntPtr.Zero);
@@ -66,8 +63,7 @@ namespace Screenplay_new
 				if (test != 0){mciSendString(string.Format("close {0}", _Alias), buffer, 0, IntPtr.Zero);}
 			}
 
-			ret = (test == 0);
-			return ret;
+			return test == 0;
 
 		}
 

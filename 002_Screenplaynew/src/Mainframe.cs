@@ -180,7 +180,7 @@ namespace Screenplay_new{
 			// The UI thread is paused one second between saving and audio creation.
 			Thread.Sleep(1000);
 			// Audio is generated only for the current scene and then placed on that scene's
-			// timeline audio track at 178.
+			// timeline audio track.
 			MyScriptPart.CreateAudioFiles(MyScriptPart.getCurrentScene());//Create files and Place on Timeline-Audiotrack
 			sw.Dispose();
 			sw = new Screenplay_new.StatusWindow.StatusWindow();
@@ -258,8 +258,6 @@ namespace Screenplay_new{
 			// A version id of 0 means no project is open yet; otherwise the user must confirm that
 			// unsaved work will be lost.
 			if (MyProject.getVersionid()!=0){
-				DateTime dat =DateTime.Now;
-				dat.ToString();
 				Screenplay_new.DataLoosing.AskClose sda = new Screenplay_new.DataLoosing.AskClose();
 				int w,h;
 				w = (Screen.PrimaryScreen.Bounds.Width/2);
@@ -290,7 +288,7 @@ namespace Screenplay_new{
 						DateTime dat =DateTime.Now;
 						String ts = dat.ToString();
 						MyProject.setAuthor(newp.getAuthor());
-						MyProject.setProjecttitle(newp.getProjectname().ToString());
+						MyProject.setProjecttitle(newp.getProjectname());
 						MyProject.setVersion(newp.getVersion());
 						// A new project starts at version id 1 and project id 1 with no scenes.
 						MyProject.setVersionid(1);
@@ -368,8 +366,6 @@ namespace Screenplay_new{
 		public void loadToolStripMenuItem_Click(object sender, System.EventArgs e) {
 			int i = 0;
 			if (MyProject.getVersionid()!=0){
-				DateTime dat =DateTime.Now;
-				dat.ToString();
 				Screenplay_new.DataLoosing.AskClose sda = new Screenplay_new.DataLoosing.AskClose();
 				sda.Location = new Point( (Screen.PrimaryScreen.Bounds.Width/2), Screen.PrimaryScreen.Bounds.Height/2);
 				if (sda.ShowDialog()==System.Windows.Forms.DialogResult.OK){
@@ -531,7 +527,7 @@ namespace Screenplay_new{
 					//Let the thread sleep to let the Childforms have time to load
 					Thread.Sleep(1000);
 					// The script part gets the current version id before saving, and the project
-					// takes its version back afterwards at 481, so the project file records the
+					// takes its version back afterwards, so the project file records the
 					// version the script part ended with.
 					MyScriptPart.setVersion(MyProject.getVersionid());
 					MyScriptPart.saveAll();
@@ -559,7 +555,6 @@ namespace Screenplay_new{
 				// Save-as refuses an existing project name, using the same savepath\name.xml check
 				// as a new project.
 				if (!File.Exists(myConf.getSavepath()+"\\"+sv.getProjectname()+".xml")){
-					string temp = MyProject.getProcettitle();
 					MyProject.setProjecttitle(sv.getProjectname());
 					// A project is created under the new title with the current author, version
 					// and scene count; every child form is then pointed at the new paths before
@@ -638,18 +633,17 @@ namespace Screenplay_new{
 		/// </summary>
 		private void mediaplayerToolStripMenuItem_Click(object sender, System.EventArgs e) {
 			if (MyProject.getPid()!=0){
-				MediaPlayer.Form2 f = mp;
-				if (!f.Visible){
+				if (!mp.Visible){
 					// The timeline file for the current scene is rebuilt before the player loads
 					// it, so loadTimeline gets the current names.
 					tl.createTimeline(MyScriptPart.getCurrentScene());//workaround for correct timelinenames
-					f.Show();f.setTimeline();
-					f.loadTimeline(myConf.getSavepath()+"\\"+MyProject.getProcettitle()+"\\xml\\timeline\\tlscene"+MyScriptPart.getCurrentScene()+".xml");
+					mp.Show();mp.setTimeline();
+					mp.loadTimeline(myConf.getSavepath()+"\\"+MyProject.getProcettitle()+"\\xml\\timeline\\tlscene"+MyScriptPart.getCurrentScene()+".xml");
 					mediaplayerToolStripMenuItem.Checked = true;
 				}
 				else{
 					// The player is disposed rather than hidden when toggled off.
-					f.Dispose();
+					mp.Dispose();
 					mediaplayerToolStripMenuItem.Checked = false;
 				}
 			}
@@ -708,8 +702,7 @@ namespace Screenplay_new{
 			// Creating a scene also tells the player the new scene count.
 			if (MyProject.getPid()!=0){
 				MyScriptPart.createScene();
-				int n = MyScriptPart.getScenemax();
-				mp.setScene(n);
+				mp.setScene(MyScriptPart.getScenemax());
 			}
 		}
 		/// <summary>
