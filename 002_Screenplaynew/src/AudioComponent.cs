@@ -16,7 +16,7 @@ namespace Screenplay_new
         public int choose;
         public ArrayList alldlg = new ArrayList(); //Dialog
         String project;
-        public String projectname;
+        public String projectpath;
         public int aktsc;
 
         SpeechLib.SpVoiceClass voc;
@@ -49,9 +49,9 @@ namespace Screenplay_new
         {
             if (voicelist.Count > 0)
             {
-                SpeechLib.ISpeechObjectTokens dummy;
-                dummy = voc.GetVoices("", "");
-                voc.Voice = dummy.Item(choose);
+                SpeechLib.ISpeechObjectTokens voices;
+                voices = voc.GetVoices("", "");
+                voc.Voice = voices.Item(choose);
                 voc.Speak("Thats my new friend", SpeechLib.SpeechVoiceSpeakFlags.SVSFDefault);
             }
             return 0;
@@ -65,15 +65,15 @@ namespace Screenplay_new
             voc = new SpeechLib.SpVoiceClass();
             voicelist = new ArrayList();
 
-            SpeechLib.ISpeechObjectTokens dummy;
-            dummy = voc.GetVoices("", "");
-            foreach (SpeechLib.ISpeechObjectToken d in dummy)
+            SpeechLib.ISpeechObjectTokens voices;
+            voices = voc.GetVoices("", "");
+            foreach (SpeechLib.ISpeechObjectToken d in voices)
             {
-                voicelist.Add((d.GetDescription(0)).ToString());
+                voicelist.Add(d.GetDescription(0));
             }
 
             project = project1;
-            projectname = projectpath;
+            this.projectpath = projectpath;
             // The caller's lines in alldlg are spoken one by one.
             if (!modus) // einzeln
             {
@@ -100,9 +100,9 @@ namespace Screenplay_new
             voc1.Volume = 100;
             if (voicelist.Count > 0)
             {
-                SpeechLib.ISpeechObjectTokens dummy;
-                dummy = voc.GetVoices("", "");
-                voc1.Voice = dummy.Item(voice);
+                SpeechLib.ISpeechObjectTokens voices;
+                voices = voc.GetVoices("", "");
+                voc1.Voice = voices.Item(voice);
             }
             voc1.Speak(dlg, SpeechLib.SpeechVoiceSpeakFlags.SVSFlagsAsync);
         }
@@ -119,8 +119,8 @@ namespace Screenplay_new
                 SpeechLib.SpeechVoiceSpeakFlags SpFlags = SpeechLib.SpeechVoiceSpeakFlags.SVSFlagsAsync;
                 SpeechLib.SpVoice Voice = new SpeechLib.SpVoiceClass();
 
-                SpeechLib.ISpeechObjectTokens dummy;
-                dummy = voc.GetVoices("", "");
+                SpeechLib.ISpeechObjectTokens voices;
+                voices = voc.GetVoices("", "");
 
                 Int32 sum = 0;
                 foreach (Dialog dlg1 in alldlg)
@@ -130,14 +130,14 @@ namespace Screenplay_new
 
                     // Every stored line uses the first installed voice; the per-line voice field
                     // is not read.
-                    Voice.Voice = dummy.Item(0);
+                    Voice.Voice = voices.Item(0);
 
                     SpeechLib.SpeechStreamFileMode SpFileMode = SpeechLib.SpeechStreamFileMode.SSFMCreateForWrite;
                     SpeechLib.SpFileStream SpFileStream = new SpeechLib.SpFileStreamClass();
 
-                    // File name is project#scene#id#.wav under projectname\project\audio\voice;
+                    // File name is project#scene#id#.wav under projectpath\project\audio\voice;
                     // the folder must already exist for the stream to open.
-                    SpFileStream.Open(projectname + "\\" + project + "\\audio\\voice\\" + project + "#" + scnr + "#" + dlg1.id + "#.wav", SpFileMode, false);
+                    SpFileStream.Open(projectpath + "\\" + project + "\\audio\\voice\\" + project + "#" + scnr + "#" + dlg1.id + "#.wav", SpFileMode, false);
 
                     Voice.AudioOutputStream = SpFileStream;
                     Voice.Speak(dlg1.dialogue, SpFlags);
@@ -150,7 +150,7 @@ namespace Screenplay_new
 
                     // The length comes from MCI as text; an empty or non-numeric result makes
                     // int.Parse throw and ends the loop.
-                    dlg1.length = int.Parse(ExtractSoundMetaData("length", projectname + "\\" + project + "\\audio\\voice\\" + project + "#" + scnr + "#" + dlg1.id + "#.wav"));
+                    dlg1.length = int.Parse(ExtractSoundMetaData("length", projectpath + "\\" + project + "\\audio\\voice\\" + project + "#" + scnr + "#" + dlg1.id + "#.wav"));
                     dlg1.format = "waveaudio";
                     dlg1.tcbegin = sum;
                     dlg1.tcend = dlg1.tcbegin + dlg1.length;
@@ -199,7 +199,7 @@ namespace Screenplay_new
             {
                 XmlDocument doc = new XmlDocument();
                 alldlg = new ArrayList();
-                doc.Load(projectname + "\\" + project + "\\xml\\scenes\\scene" + aktsc + ".xml");
+                doc.Load(projectpath + "\\" + project + "\\xml\\scenes\\scene" + aktsc + ".xml");
                 XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
                 string xpathexpr1 = "/scenes/scene[attribute::version='" + vnr + "']";
                 XmlNode node1 = doc.SelectSingleNode(xpathexpr1, nsmgr);
@@ -242,7 +242,7 @@ namespace Screenplay_new
         {
             XmlDocument doc = new XmlDocument();
 
-            doc.Load(projectname + "\\" + project + "\\audio\\audio" + scenenumber + ".xml");
+            doc.Load(projectpath + "\\" + project + "\\audio\\audio" + scenenumber + ".xml");
             XmlNamespaceManager nsmgr = new XmlNamespaceManager(doc.NameTable);
             string xpathexpr1 = "/sound";
             XmlNode node1 = doc.SelectSingleNode(xpathexpr1, nsmgr);
@@ -297,7 +297,7 @@ namespace Screenplay_new
                         node1.AppendChild(newElem);
                     }
                 }
-                doc.Save(projectname + "\\" + project + "\\audio\\audio" + scenenumber + ".xml");
+                doc.Save(projectpath + "\\" + project + "\\audio\\audio" + scenenumber + ".xml");
             }
             else
             {
@@ -329,7 +329,7 @@ namespace Screenplay_new
                     newElem.Attributes.Append(xtcend);
                     node1.AppendChild(newElem);
                     // The file is saved after each added entry; with no lines nothing is saved.
-                    doc.Save(projectname + "\\" + project + "\\audio\\audio" + scenenumber + ".xml");
+                    doc.Save(projectpath + "\\" + project + "\\audio\\audio" + scenenumber + ".xml");
                 }
             }
         }

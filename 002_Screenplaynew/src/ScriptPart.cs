@@ -27,7 +27,7 @@ namespace Screenplay_new{
 		private string versionart = "";
 		private string author = "";
 		private string date = "";
-		private string path1 = "";
+		private string savepath = "";
 		private string path = "";
 		private int version;
 		private int scenemax;
@@ -50,7 +50,7 @@ namespace Screenplay_new{
 		public ScriptPart(){
 			InitializeComponent();
 			//fill the voice list
-			speech.TextToSpeech(false, name, path1, 0, version);
+			speech.TextToSpeech(false, name, savepath, 0, version);
 			foreach (string voice in speech.voicelist){voiceBox.Items.Add(voice);}
 			if (voiceBox.Items.Count>0){voiceBox.SelectedIndex = 0;}
 		}
@@ -59,7 +59,7 @@ namespace Screenplay_new{
 		public void setVersionart(string versionart){this.versionart = versionart;showTitle();}
 		public void setAuthor(string author){this.author = author;showTitle();}
 		public void setDate(string date){this.date = date;showTitle();}
-		public void setPath1(string path1){this.path1 = path1;}
+		public void setPath1(string savepath){this.savepath = savepath;}
 		/// <summary>
 		/// The scenes folder, ending with a backslash.
 		/// </summary>
@@ -175,7 +175,7 @@ namespace Screenplay_new{
 				}
 				doc.DocumentElement.AppendChild(scene);
 				doc.Save(file);
-				string audio = path1+"\\"+name+"\\audio\\audio"+(i+1)+".xml";
+				string audio = savepath+"\\"+name+"\\audio\\audio"+(i+1)+".xml";
 				if (!File.Exists(audio)){File.WriteAllText(audio, "<sound/>");}
 			}
 		}
@@ -203,7 +203,7 @@ namespace Screenplay_new{
 		/// Makes the voice files of scene n at the current version.
 		/// </summary>
 		public void CreateAudioFiles(int n){
-			speech.TextToSpeech(true, name, path1, n, version);
+			speech.TextToSpeech(true, name, savepath, n, version);
 		}
 		#endregion
 		#region Events
@@ -256,7 +256,7 @@ namespace Screenplay_new{
 				lines.Add(line);
 			}
 			speech.alldlg = lines;
-			speech.TextToSpeech(false, name, path1, getCurrentScene(), version);
+			speech.TextToSpeech(false, name, savepath, getCurrentScene(), version);
 		}
 		/// <summary>
 		/// Closing hides the editor, so the main frame can uncheck its menu entry.
