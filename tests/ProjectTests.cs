@@ -92,11 +92,11 @@ public class ProjectTests
 		mainframe mf = Ui.Project("Film", 1);
 		Ui.Write(mf.MyScriptPart, new[] { "ANN", "", "Hello." });
 		Ui.When("saveas", f => { Ui.Field<TextBox>(f, "nameBox").Text = "Copy"; f.DialogResult = DialogResult.OK; });
-		Ui.Click(mf, "printToolStripMenuItem");
+		Ui.Click(mf, "saveAsToolStripMenuItem");
 		Assert.True(File.Exists("Copy.xml") && File.Exists("Copy/xml/scenes/scene1.xml") && File.Exists("Copy/xml/timeline/tlscene1.xml") && File.Exists("Copy/xml/first.rtf"));
 		Assert.Contains("Hello.", File.ReadAllText("Copy/xml/scenes/scene1.xml"));
 		Ui.When("saveas", f => { Ui.Field<TextBox>(f, "nameBox").Text = "Film"; f.DialogResult = DialogResult.OK; });
-		Ui.Click(mf, "printToolStripMenuItem");
+		Ui.Click(mf, "saveAsToolStripMenuItem");
 		Assert.Equal(new[] { "File already exists!" }, Ui.Messages.ToArray());
 	}
 

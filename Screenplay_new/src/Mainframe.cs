@@ -32,7 +32,7 @@ namespace Screenplay_new{
 		private System.Windows.Forms.ToolStripMenuItem newToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem loadToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem saveToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem printToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem saveAsToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem importToolStripMenuItem;
 		private System.Windows.Forms.ToolStripDropDownButton toolStripButton1;
 		private System.Windows.Forms.ToolStripMenuItem createSceneToolStripMenuItem;
@@ -548,7 +548,7 @@ namespace Screenplay_new{
 		/// <summary>
 		/// Formerly known printing function. Now supporting saveas
 		/// </summary>
-		public void printToolStripMenuItem_Click(object sender, System.EventArgs e) {
+		public void saveAsToolStripMenuItem_Click(object sender, System.EventArgs e) {
 			//saveas
 			Screenplay_new.SaveAs.saveas sv = new Screenplay_new.SaveAs.saveas();
 			if (sv.ShowDialog()==System.Windows.Forms.DialogResult.OK){
@@ -801,7 +801,7 @@ namespace Screenplay_new{
 				string xpath5 = "language/"+language+"/interface/button[attribute::id='1_4']";
 				System.Xml.XmlNode node9 = doc.SelectSingleNode(xpath5,nsmgr);
 				System.Xml.XmlAttribute node10 = node9.Attributes["name"];
-				this.printToolStripMenuItem.Text = node10.Value;
+				this.saveAsToolStripMenuItem.Text = node10.Value;
 				string xpath6 = "language/"+language+"/interface/button[attribute::id='1_5']";
 				System.Xml.XmlNode node11 = doc.SelectSingleNode(xpath6,nsmgr);
 				System.Xml.XmlAttribute node12 = node11.Attributes["name"];
@@ -943,7 +943,7 @@ namespace Screenplay_new{
 			this.newToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.loadToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.saveToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.printToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.saveAsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.importToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripButton1 = new System.Windows.Forms.ToolStripDropDownButton();
 			this.createSceneToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -988,7 +988,7 @@ namespace Screenplay_new{
 																																																			this.newToolStripMenuItem,
 																																																			this.loadToolStripMenuItem,
 																																																			this.saveToolStripMenuItem,
-																																																			this.printToolStripMenuItem,
+																																																			this.saveAsToolStripMenuItem,
 																																																			this.importToolStripMenuItem});
 			this.toolStripDropDownButton1.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(188)), ((System.Byte)(194)), ((System.Byte)(206)));
 			this.toolStripDropDownButton1.ImageTransparentColor = System.Drawing.Color.Magenta;
@@ -1019,13 +1019,13 @@ namespace Screenplay_new{
 			this.saveToolStripMenuItem.Size = new System.Drawing.Size(68, 22);
 			this.saveToolStripMenuItem.Click += new System.EventHandler(this.saveToolStripMenuItem_Click);
 			// 
-			// printToolStripMenuItem
+			// saveAsToolStripMenuItem
 			// 
-			this.printToolStripMenuItem.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(133)), ((System.Byte)(138)), ((System.Byte)(142)));
-			this.printToolStripMenuItem.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(188)), ((System.Byte)(194)), ((System.Byte)(206)));
-			this.printToolStripMenuItem.Name = "printToolStripMenuItem";
-			this.printToolStripMenuItem.Size = new System.Drawing.Size(68, 22);
-			this.printToolStripMenuItem.Click += new System.EventHandler(this.printToolStripMenuItem_Click);
+			this.saveAsToolStripMenuItem.BackColor = System.Drawing.Color.FromArgb(((System.Byte)(133)), ((System.Byte)(138)), ((System.Byte)(142)));
+			this.saveAsToolStripMenuItem.ForeColor = System.Drawing.Color.FromArgb(((System.Byte)(188)), ((System.Byte)(194)), ((System.Byte)(206)));
+			this.saveAsToolStripMenuItem.Name = "saveAsToolStripMenuItem";
+			this.saveAsToolStripMenuItem.Size = new System.Drawing.Size(68, 22);
+			this.saveAsToolStripMenuItem.Click += new System.EventHandler(this.saveAsToolStripMenuItem_Click);
 			// 
 			// importToolStripMenuItem
 			// 
